@@ -22,9 +22,7 @@ public class CDailyQuestItem : MonoBehaviour {
 	int idx;
 
 	void Start () {
-		// Start always resets to Yet, so a row set to Get or Done before its first frame is shown
-		// as in progress again.
-		ChangeGetRewardBtnState ( GetRewardBtnState.Yet );
+		ChangeGetRewardBtnState ( rewardBtnState );
 
 		gemSpr.SetActive ( false );
 		goldSpr.SetActive ( false );

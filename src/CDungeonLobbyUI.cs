@@ -71,10 +71,8 @@ public class CDungeonLobbyUI : MonoBehaviour {
 		}
 
 		if( GooglePlayConnection.state == GPConnectionState.STATE_CONNECTED ) { 
-			// The handler is added after the request, so it relies on the result arriving later,
-			// not during this call.
-			SA_Singleton<GooglePlayManager>.instance.LoadTopScores ("YOUR_LEADERBOARD_ID", lbTimeSpan,   GPCollectionType.GLOBAL, 25);
 			GooglePlayManager.ActionScoreRequestReceived += ActionScoreRequestReceived;
+			SA_Singleton<GooglePlayManager>.instance.LoadTopScores ("YOUR_LEADERBOARD_ID", lbTimeSpan,   GPCollectionType.GLOBAL, 25);
 		}
 		shopPop = (GameObject)GameObject.Instantiate( shopPopPrefab );
 		shopPop.transform.parent = gameObject.transform;

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class CEftNewWave : MonoBehaviour
+{
+	public UILabel	waveTxt;
+
+	public void SetText(int wave)
+	{
+		waveTxt.text = "WAVE " + wave;
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class CTitleMode : CModeObject 
+{
+	public CUiManager uiManager;
+
+	public override void Init()
+	{
+		uiManager.SetUI(UiMode.UM_TITLE);
+	}
+}
