@@ -68,35 +68,6 @@ public class CNeutralTower : CTower
 		}
 	}
 
-	void FireBullet(string tag)
-	{
-		GameObject[] objs = GameObject.FindGameObjectsWithTag(tag);
-		for (int i = 0; i < objs.Length; i++)
-		{
-			// Fires at the first target within 6 units on x, then waits 1.5 s.
-			if (Mathf.Abs(objs[i].transform.position.x - transform.position.x) < 6.0f)
-			{
-				Vector3 position = transform.position;
-				position.y += 0.8f;
-				position.z = 1.1f;
-				GameObject o = (GameObject)Instantiate(bullet, position, Quaternion.identity);
-
-				if (!bCannon)
-				{
-					CGuideBullet script = (CGuideBullet)o.AddComponent(typeof(CGuideBullet));
-					script.Init(objs[i], CCommon.curStageData.monsterLevel, damage, direction, 0, 0.1f, 1.5f, bNeutral);
-				}
-				else
-				{
-					CCannonBullet script = o.AddComponent<CCannonBullet>();
-					script.Init(objs[i].transform.position.x, CCommon.curStageData.monsterLevel, damage, direction, 0.1f, 1.5f, 0f, bNeutral);
-				}
-				fireDelay = 1.5f;
-				break;
-			}
-		}
-	}
-
 	protected override void SetDamage(CDamageData damageData)
 	{
 		decimal	resistanceWeight = damageData.level * 10;

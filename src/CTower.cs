@@ -46,7 +46,12 @@ public class CTower : MonoBehaviour
 			return;
 		}
 
-		GameObject[] objs = GameObject.FindGameObjectsWithTag(direction > 0 ? "Monster" : "Player");
+		FireBullet(direction > 0 ? "Monster" : "Player");
+	}
+
+	protected void FireBullet(string tag)
+	{
+		GameObject[] objs = GameObject.FindGameObjectsWithTag(tag);
 		for (int i = 0; i < objs.Length; i++)
 		{
 			// Fires at the first target within 6 units on x, then waits 1.5 s.
@@ -60,12 +65,12 @@ public class CTower : MonoBehaviour
 				if (!bCannon)
 				{
 					CGuideBullet script = (CGuideBullet)o.AddComponent(typeof(CGuideBullet));
-					script.Init(objs[i], CCommon.curStageData.monsterLevel, damage, direction, 0, 0.1f, 1.5f);
+					script.Init(objs[i], CCommon.curStageData.monsterLevel, damage, direction, 0, 0.1f, 1.5f, bNeutral);
 				}
 				else
 				{
 					CCannonBullet script = o.AddComponent<CCannonBullet>();
-					script.Init(objs[i].transform.position.x, CCommon.curStageData.monsterLevel, damage, direction, 0.1f, 1.5f, 0f);
+					script.Init(objs[i].transform.position.x, CCommon.curStageData.monsterLevel, damage, direction, 0.1f, 1.5f, 0f, bNeutral);
 				}
 				fireDelay = 1.5f;
 				break;
