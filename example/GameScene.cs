@@ -1,5 +1,8 @@
 // Host side of the example and the tests: what the Unity project's scene and prefabs would hold.
 using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 
 public static class GameScene
@@ -7,16 +10,57 @@ public static class GameScene
 	public static CModeControl modeControl;
 	public static CUiManager uiManager;
 
+	// The game's statics as they start, put back by every Build
+	static readonly Dictionary<FieldInfo, object> startState = new Dictionary<FieldInfo, object>();
+
+	static GameScene()
+	{
+		Type[] types = { typeof(CCommon), typeof(CItemManager), typeof(CBGManager), typeof(CADManager), typeof(CRealTimeRank), typeof(UICamera), typeof(UM_ShareUtility), typeof(Screen), typeof(Application) };
+		foreach (Type type in types)
+			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+				if (!field.IsLiteral)
+					startState[field] = Copy(field.GetValue(null));
+	}
+
+	// A deep copy of plain game data
+	static object Copy(object value)
+	{
+		if (value == null || value is string || value.GetType().IsValueType || value is UnityEngine.Object)
+			return value;
+		if (value is Array array)
+		{
+			Array copy = (Array)array.Clone();
+			for (int i = 0; i < copy.Length; i++)
+				copy.SetValue(Copy(array.GetValue(i)), i);
+			return copy;
+		}
+		if (value is IList list)
+		{
+			IList copy = (IList)Activator.CreateInstance(value.GetType());
+			foreach (object item in list)
+				copy.Add(Copy(item));
+			return copy;
+		}
+		if (value is IDictionary dictionary)
+			return Activator.CreateInstance(value.GetType(), dictionary);
+		object clone = memberwiseClone.Invoke(value, null);
+		foreach (FieldInfo field in value.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+			field.SetValue(clone, Copy(field.GetValue(value)));
+		return clone;
+	}
+
+	static readonly MethodInfo memberwiseClone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
+
 	/// <summary>
 	/// A fresh game: empty scene and starting game state, then the scene objects and the prefabs.
 	/// </summary>
 	public static void Build()
 	{
 		Engine.Clear();
-		typeof(CCommon).TypeInitializer.Invoke(null, null);
+		foreach (KeyValuePair<FieldInfo, object> start in startState)
+			start.Key.SetValue(null, Copy(start.Value));
 		GooglePlayManager.Reset();
 		PlayerPrefs.DeleteAll();
-		CADManager.instance = new CADManager();
 
 		GameObject cam = new GameObject("Main Camera");
 		cam.tag = "MainCamera";
