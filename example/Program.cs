@@ -31,17 +31,13 @@ public static class Program
 		Engine.Run(1f);
 		Print("2. next wave", "stage " + CCommon.curStage + ", banner " + Label("EftPrefab_NewWave(Clone)/waveTxt") + ", saved stage " + PlayerPrefs.GetInt("curStage"));
 
-		while (Shown() != "ResultUI(Clone)")
-			Engine.Run(1f);
-		Print("3. gem stone down", "result: " + Label("ResultUI(Clone)/clearWaveTxt") + " " + Label("ResultUI(Clone)/clearWave") + ", " + Label("ResultUI(Clone)/maxWaveTxt") + " " + Label("ResultUI(Clone)/maxWave"));
-		Engine.Run(1.5f);
-		Tap("UI Root/Camera/ResultUI(Clone)", "OnHomBtn");
-		Engine.Run(0.5f);
+		ResultThenHome("3. gem stone down");
 		Print("3. home", "screen: " + Shown() + ", wave 1 button: " + Label("MiniMapUI(Clone)/Button_1/waveNum"));
 
+		SA_Singleton<GooglePlayManager>.instance.SubmitScore(CLBnAM.leaderboardId, "p2", "Kim", 1000);
 		Tap("ModeControl", "Set", "DungeonLobbyMode");
 		Engine.Run(0.5f);
-		Print("4. dungeon lobby", Label("DungeonLobbyUI(Clone)/leaderbordTitleTxt") + ", " + Label("DungeonLobbyUI(Clone)/gameStartBtnTxt"));
+		Print("4. dungeon lobby", Label("DungeonLobbyUI(Clone)/leaderbordTitleTxt") + ", " + Label("DungeonLobbyUI(Clone)/gameStartBtnTxt") + ", rank 1: " + Rank(1));
 		Tap("UI Root/Camera/DungeonLobbyUI(Clone)", "OnGameStartBtn");
 		Engine.Run(3f);
 		for (int i = 0; i < 3; i++)
@@ -49,14 +45,20 @@ public static class Program
 		Engine.Run(3f);
 		CGameMode.instance.UseSkill(enumSkillType.ST_METEOR);
 		Print("4. endless run", "stage " + CCommon.curStage + ", monsters alive " + CCommon.curMonsterCnt + ", score " + CCommon.dungeonScore);
+		ResultThenHome("4. base down");
+		Print("4. lobby", "screen: " + Shown() + ", rank 1: " + Rank(1) + ", rank 2: " + Rank(2)
+			+ ", my record: rank " + Label("DungeonLobbyUI(Clone)/myRankTxt") + ", score " + Label("DungeonLobbyUI(Clone)/myScoreTxt"));
+	}
+
+	// Plays on until the base falls, shows the result screen, then taps home once the buttons take taps
+	static void ResultThenHome(string step)
+	{
 		while (Shown() != "ResultUI(Clone)")
 			Engine.Run(1f);
-		Print("4. base down", "result: " + Label("ResultUI(Clone)/clearWaveTxt") + " " + Label("ResultUI(Clone)/clearWave") + ", " + Label("ResultUI(Clone)/maxWaveTxt") + " " + Label("ResultUI(Clone)/maxWave"));
+		Print(step, "result: " + Label("ResultUI(Clone)/clearWaveTxt") + " " + Label("ResultUI(Clone)/clearWave") + ", " + Label("ResultUI(Clone)/maxWaveTxt") + " " + Label("ResultUI(Clone)/maxWave"));
 		Engine.Run(1.5f);
 		Tap("UI Root/Camera/ResultUI(Clone)", "OnHomBtn");
 		Engine.Run(0.5f);
-		Print("4. lobby", "screen: " + Shown() + ", rank 1: " + Label("DungeonLobbyUI(Clone)/gridAll/rankingItem_1/nameTxt") + " " + Label("DungeonLobbyUI(Clone)/gridAll/rankingItem_1/scoreTxt")
-			+ ", my record: rank " + Label("DungeonLobbyUI(Clone)/myRankTxt") + ", score " + Label("DungeonLobbyUI(Clone)/myScoreTxt"));
 	}
 
 	static void Tap(string path, string method, object value = null)
@@ -73,6 +75,12 @@ public static class Program
 	static string Label(string path)
 	{
 		return GameObject.Find("UI Root/Camera/" + path).GetComponent<UILabel>().text;
+	}
+
+	static string Rank(int rank)
+	{
+		string row = "DungeonLobbyUI(Clone)/gridAll/rankingItem_" + rank + "/";
+		return Label(row + "nameTxt") + " " + Label(row + "scoreTxt");
 	}
 
 	static int Count(string name)
