@@ -5,9 +5,7 @@ using System.Collections.Generic;
 
 public enum GPConnectionState
 {
-	STATE_UNCONFIGURED,
 	STATE_DISCONNECTED,
-	STATE_CONNECTING,
 	STATE_CONNECTED,
 }
 
@@ -39,12 +37,10 @@ public static class SA_StatusBar
 
 public class GooglePlayResult
 {
-	public bool isSuccess = true;
 }
 
 public class GooglePlayerTemplate
 {
-	public string playerId;
 	public string name;
 }
 
@@ -119,7 +115,7 @@ public class GooglePlayManager
 	{
 		string name;
 		playerNames.TryGetValue(id, out name);
-		return new GooglePlayerTemplate { playerId = id, name = name };
+		return new GooglePlayerTemplate { name = name };
 	}
 
 	public void SubmitScore(string leaderboardId, long score)

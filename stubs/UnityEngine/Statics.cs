@@ -39,10 +39,7 @@ namespace UnityEngine
 
 	public enum KeyCode
 	{
-		None = 0,
-		Return = 13,
 		Escape = 27,
-		Space = 32
 	}
 
 	// Events set by the host are seen during the next Engine.Step
@@ -88,8 +85,6 @@ namespace UnityEngine
 
 		public static void SetInt(string key, int value) => values[key] = value;
 		public static int GetInt(string key, int defaultValue = 0) => values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
-		public static void SetFloat(string key, float value) => values[key] = value;
-		public static float GetFloat(string key, float defaultValue = 0) => values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
 		public static void SetString(string key, string value) => values[key] = value;
 		public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
 		public static bool HasKey(string key) => values.ContainsKey(key);
@@ -108,9 +103,7 @@ namespace UnityEngine
 
 	public enum SystemLanguage
 	{
-		Chinese = 6,
 		English = 10,
-		Japanese = 22,
 		Korean = 23,
 		Unknown = 42
 	}
