@@ -34,7 +34,6 @@ public class CCannonBullet : MonoBehaviour
 			 objs = GameObject.FindGameObjectsWithTag("Monster");
 		else objs = GameObject.FindGameObjectsWithTag("Player");
 
-		damageData.damage = damage;
 		damageData.level = level;
 		damageData.direction = direction;
 		for (int i = 0; i < objs.Length; i++)
@@ -42,6 +41,7 @@ public class CCannonBullet : MonoBehaviour
 			// Splash uses only horizontal distance: every opposing unit within 1 unit on x takes
 			// full damage.
 			float	distFromBullet = Mathf.Abs(objs[i].transform.position.x - transform.position.x);
+			damageData.damage = damage;
 			if (distFromBullet < 1.0f)
 				objs[i].SendMessage("SetDamageByBullet", damageData);
 		}

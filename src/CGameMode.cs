@@ -116,6 +116,7 @@ public class CGameMode : CModeObject
 			for ( int i = 0; i < targets.Length; i++) {
 				if (targets[i].name.StartsWith("SummonGate"))
 					continue;
+				damageData.damage = CCommon.skill[(int)skillType - 1].value;
 				targets[i].SendMessage("SetDamage", damageData);
 			}
         }
@@ -126,6 +127,7 @@ public class CGameMode : CModeObject
 			for ( int i = 0; i < targets.Length; i++) {
 				if (targets[i].name.StartsWith("SummonGate"))
 					continue;
+				damageData.damage = CCommon.skill[(int)skillType - 1].value;
 				targets[i].SendMessage("Frozen", damageData);
 			}
 			
@@ -148,6 +150,7 @@ public class CGameMode : CModeObject
 			for ( int i = 0; i < targets.Length; i++) {
 				if (targets[i].name.StartsWith("SummonGate"))
 					continue;				
+				damageData.damage = CCommon.skill[(int)skillType - 1].value;
 				targets[i].SendMessage ("Tornado", damageData);
 			}
         }
@@ -357,6 +360,7 @@ public class CGameMode : CModeObject
             if (waveReadyTime <= 0) {
             	CCommon.curStage ++;
 				SetWave ();			
+				CCommon.curMonsterCnt = 0;
 				CCommon.Save();
             }
 		}

@@ -19,10 +19,10 @@ public class CMiniMapUI : MonoBehaviour
 
 	/// <summary>
 	/// First stage index of the world of the best stage reached: maxStage 1..10 gives 0, 11..20
-	/// gives 10.
+	/// gives 10; past stage 300 the last world, 290.
 	/// </summary>
 	public int GetSelectStageIndex()
 	{
-		return (CCommon.maxStage - 1) / 10 * 10;
+		return Mathf.Min(CCommon.maxStage - 1, 299) / 10 * 10;
 	}
 }

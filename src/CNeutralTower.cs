@@ -86,12 +86,12 @@ public class CNeutralTower : CTower
 			// While neutral, player hits raise health and monster hits lower it, so health works
 			// as a tug-of-war bar.
 			if (damageData.direction > 0)
-				hp += damageData.damage;
+				hp += takenDamage;
 			else
-				hp -= damageData.damage;
+				hp -= takenDamage;
 		}
 		else
-			hp -= damageData.damage;
+			hp -= takenDamage;
 
 		if ((hp <= 0) ||
 			(bNeutral && hp > maxHp))

@@ -67,16 +67,16 @@ public class ResultUI : MonoBehaviour
 			result.SetActive(false);
 			maxWaveTxt.text = CDataBase.getText(52);
 
-			// Stage 120 counts as a full clear and shows the congratulation view; any other stage
-			// shows the defeat view.
-			if (CCommon.curStage == 120)
+			// Clearing stage 300 counts as a full clear and shows the congratulation view; any
+			// other stage shows the defeat view.
+			if (CCommon.curStage > 300)
 			{
 				congratulation.SetActive(true);
 				defeat.SetActive(false);
 
 				clearWaveTxt.text = CDataBase.getText(122);
-				clearWave.text = "120";
-				maxWave.text = "120";
+				clearWave.text = "300";
+				maxWave.text = "300";
 			}
 			else
 			{

@@ -304,9 +304,10 @@ public class CombatTests
 		Assert.NotNull(GameObject.FindGameObjectsWithTag("MonsterBullet")[0].GetComponent<CCannonBullet>());
 		Assert.Equal(2, N("NeutralBullet"));
 
-		Send(t, "SetDamage", 831);
-		Send(u, "SetDamage", 500);
-		Send(u, "SetDamage", 1339, -1);
+		Send(t, "SetDamage", 2100);
+		Send(u, "SetDamage", 200);
+		Assert.Equal(920f / 1680, u.transform.FindChild("Gauge_NeutralTower").localScale.x, 4);
+		Send(u, "SetDamage", 2299, -1);
 		Assert.Equal("Neutral", u.tag);
 		Send(u, "SetDamage", 1, -1);
 		Assert.Equal("Player", t.tag);
@@ -346,6 +347,7 @@ public class CombatTests
 		GameScene.Build();
 		Stage(1);
 		CMonster m = Mon(4, 0.5f);
+		Put("Prefabs/GemStone", -5);
 		CPlayer k = Knight(-5), j = Knight(-6.3f);
 		Engine.Step(0.1f);
 		GameObject s = Put("s", 0), e = Put("e", 0), c = Put("c", -4), l = Put("l", 20), g = Put("g", 0), h = Put("h", 0), t = Put("t", 3);

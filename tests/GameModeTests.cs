@@ -205,6 +205,9 @@ public class GameModeTests
 		UnityEngine.Random.InitState(1);
 		GameScene.Monster<CMonster>("Prefabs/EnemyGroup/1/N_slime_blue", 1000, 4);
 		CGameMode gm = StartGame();
+		CBossLich lich = GameScene.Building<CBossLich>("Lich", "Monster");
+		lich.hp = 1000;
+		Object.Instantiate(lich);
 		Engine.Run(3.1f);
 		CMonster m = GameObject.Find("N_slime_blue(Clone)").GetComponent<CMonster>();
 		for (int i = 0; i < 4; i++)

@@ -193,10 +193,14 @@ public class UiTests
 		CCommon.curStage = 120;
 		GameScene.modeControl.Set("ResultMode");
 		Engine.Step(0.1f);
+		Assert.True(GameScene.Screen("ResultUI").GetComponent<ResultUI>().defeat.activeSelf);
+		CCommon.curStage = 301;
+		GameScene.modeControl.Set("ResultMode");
+		Engine.Step(0.1f);
 		r = GameScene.Screen("ResultUI").GetComponent<ResultUI>();
 		Assert.True(r.congratulation.activeSelf);
 		Assert.False(r.defeat.activeSelf);
-		Assert.Equal(CDataBase.getText(122) + "120120", r.clearWaveTxt.text + r.clearWave.text + r.maxWave.text);
+		Assert.Equal(CDataBase.getText(122) + "300300", r.clearWaveTxt.text + r.clearWave.text + r.maxWave.text);
 		r.OnTryAgainBtn();
 		Assert.Null(GameScene.Screen("GameUI"));
 		Engine.Run(1f);

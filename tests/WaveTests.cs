@@ -42,6 +42,7 @@ public class WaveTests
 		GameScene.Build();
 		CCommon.maxStage = 5;
 		Play(20);
+		Engine.Run(3.5f);
 		Clear(119f);
 		CGameUI ui = GameScene.Screen("GameUI").GetComponent<CGameUI>();
 		Assert.True(ui.popNextWnd.activeSelf);
@@ -62,6 +63,7 @@ public class WaveTests
 		Assert.False(ui.popNextWnd.activeSelf);
 		Assert.Equal("WAVE 21", GameObject.Find("UI Root/Camera/EftPrefab_NewWave(Clone)/waveTxt").GetComponent<UILabel>().text);
 		Assert.Equal(21, CCommon.curStage);
+		Assert.Equal(0, CCommon.curMonsterCnt);
 		Assert.Equal(21, PlayerPrefs.GetInt("curStage"));
 		Assert.Equal(14f, GameObject.Find("SummonGate(Clone)").transform.position.x);
 	}
@@ -84,7 +86,10 @@ public class WaveTests
 		CGameMode.instance.SetEndWave();
 		Assert.Equal(301, CCommon.curStage);
 		Engine.Run(2.1f);
-		Assert.NotNull(GameScene.Screen("ResultUI"));
+		Engine.Run(1f);
+		GameScene.Screen("ResultUI").SendMessage("OnHomBtn");
+		Engine.Step(0.1f);
+		Assert.Equal("291", GameObject.Find("UI Root/Camera/MiniMapUI(Clone)/Button_1").GetComponent<CWaveBtn>().waveNum.GetComponent<UILabel>().text);
 		Assert.Equal(2, CCommon.dailyQuestCur[0]);
 		Assert.Equal(0, CCommon.dailyQuestCur[1]);
 	}
