@@ -53,14 +53,16 @@ public static class GameScene
 
 	/// <summary>
 	/// A fresh game: empty scene and starting game state, then the scene objects and the prefabs.
+	/// keepSaved keeps the saved progress, as a new start of the program would.
 	/// </summary>
-	public static void Build()
+	public static void Build(bool keepSaved = false)
 	{
 		Engine.Clear();
 		foreach (KeyValuePair<FieldInfo, object> start in startState)
 			start.Key.SetValue(null, Copy(start.Value));
 		GooglePlayManager.Reset();
-		PlayerPrefs.DeleteAll();
+		if (!keepSaved)
+			PlayerPrefs.DeleteAll();
 
 		GameObject cam = new GameObject("Main Camera");
 		cam.tag = "MainCamera";

@@ -90,6 +90,25 @@ public static class CCommon
 		PlayerPrefs.Save();
 	}
 
+	/// <summary>
+	/// Reads back what Save and the share ticket wrote; a missing key keeps the current value.
+	/// </summary>
+	public static void Load()
+	{
+		curStage = PlayerPrefs.GetInt("curStage", curStage);
+		maxStage = PlayerPrefs.GetInt("maxStage", maxStage);
+		if (PlayerPrefs.HasKey("curGold"))
+			curGold = decimal.Parse(PlayerPrefs.GetString("curGold"));
+		curGem = PlayerPrefs.GetInt("curGem", curGem);
+		for (int i = 0; i < dailyQuestCur.Length; i++)
+			dailyQuestCur[i] = PlayerPrefs.GetInt("dailyQuest" + i, dailyQuestCur[i]);
+		if (PlayerPrefs.HasKey("stageStar"))
+			stageStar = System.Array.ConvertAll(PlayerPrefs.GetString("stageStar").Split(','), int.Parse);
+		maxDungeonScore = PlayerPrefs.GetInt("maxDungeonScore", maxDungeonScore);
+		if (PlayerPrefs.HasKey("sharetime"))
+			lastShareTicketTime = long.Parse(PlayerPrefs.GetString("sharetime"));
+	}
+
 	public static Font SetFont()
 	{
 		if (language == enumLanguage.kr)

@@ -10,6 +10,7 @@ public class CModeControl : MonoBehaviour
 
 	void Start()
 	{
+		CCommon.Load();
 		for (int i = 0; i < modes.Length; i++)
 			modes[i].gameObject.SetActive(false);
 

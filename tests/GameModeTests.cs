@@ -52,6 +52,33 @@ public class GameModeTests
 	}
 
 	[Fact]
+	public void StartBringsBackTheSavedGameAndItsWorldMap()
+	{
+		GameScene.Build();
+		CCommon.curStage = 5;
+		CCommon.maxStage = 12;
+		CCommon.curGold = 12.5m;
+		CCommon.stageStar[11] = 2;
+		CCommon.dailyQuestCur[3] = -1;
+		CCommon.maxDungeonScore = 700;
+		Engine.Step(0.1f);
+		GameScene.modeControl.Set("ResultMode");
+		Engine.Run(1.1f);
+		GameScene.Screen("ResultUI").SendMessage("OnShareBtn");
+		long shared = CCommon.lastShareTicketTime;
+
+		GameScene.Build(true);
+		Engine.Step(0.1f);
+		Assert.Equal(new object[] { 5, 12, 12.5m, 1, 2, -1, 700, shared }, new object[] { CCommon.curStage, CCommon.maxStage, CCommon.curGold, CCommon.curGem, CCommon.stageStar[11], CCommon.dailyQuestCur[3], CCommon.maxDungeonScore, CCommon.lastShareTicketTime });
+		GameScene.modeControl.Set("MiniMapMode");
+		Engine.Step(0.1f);
+		Transform m = GameScene.Screen("MiniMapUI").transform;
+		Assert.Equal("star,star,star_bg", string.Join(",", System.Array.ConvertAll(m.FindChild("Button_1").GetComponent<CWaveBtn>().star, x => x.spriteName)));
+		Assert.Equal("12", m.FindChild("Button_2").GetComponent<CWaveBtn>().waveNum.GetComponent<UILabel>().text);
+		Assert.True(m.FindChild("Button_3").GetComponent<CWaveBtn>().lockImg.activeSelf);
+	}
+
+	[Fact]
 	public void WaveButtonStartsTheStageWithItsBaseGateTowersCameraAndGold()
 	{
 		GameScene.Build();

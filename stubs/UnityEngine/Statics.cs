@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine): Random, Time, Input, Screen, PlayerPrefs, Debug, Application, LayerMask. Not the real engine.
 using System;
 using System.Collections.Generic;
+using System.IO;
 
 namespace UnityEngine
 {
@@ -78,10 +79,22 @@ namespace UnityEngine
 		public static float dpi { get; set; } = 250;
 	}
 
-	// In memory only
+	// Kept in a file beside the program: read when the program starts, written by Save
 	public static class PlayerPrefs
 	{
 		static readonly Dictionary<string, object> values = new Dictionary<string, object>();
+		static readonly string file = Path.Combine(AppContext.BaseDirectory, "PlayerPrefs.txt");
+
+		static PlayerPrefs()
+		{
+			if (!File.Exists(file))
+				return;
+			foreach (string line in File.ReadAllLines(file))
+			{
+				string[] part = line.Split('\t', 3);
+				values[part[1]] = part[0] == "i" ? int.Parse(part[2]) : part[2];
+			}
+		}
 
 		public static void SetInt(string key, int value) => values[key] = value;
 		public static int GetInt(string key, int defaultValue = 0) => values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
@@ -91,6 +104,10 @@ namespace UnityEngine
 		public static void DeleteAll() => values.Clear();
 		public static void Save()
 		{
+			List<string> lines = new List<string>();
+			foreach (KeyValuePair<string, object> pair in values)
+				lines.Add((pair.Value is int ? "i" : "s") + "\t" + pair.Key + "\t" + pair.Value);
+			File.WriteAllLines(file, lines);
 		}
 	}
 
