@@ -77,7 +77,7 @@ public class CBossLich : CMonster
 				// one effect spawns per pick.
 				for (int i = 0; i < 5; i++)
 				{
-					enemies[Random.Range(0, enemies.Length)].SendMessage("Curse", 6);
+					enemies[Random.Range(0, enemies.Length)].SendMessage("Curse", 6f);
 
 					Vector3 pos = this.transform.position;
 					pos.y += 1.2f;

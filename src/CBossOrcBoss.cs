@@ -143,7 +143,7 @@ public class CBossOrcBoss : CMonster
 				{
 					// Sends 6 as the curse duration; an object that overrides Curse, such as a
 					// boss, may shorten it.
-					objs[Random.Range(0, objs.Length)].SendMessage("Curse", 6);
+					objs[Random.Range(0, objs.Length)].SendMessage("Curse", 6f);
 
 					Vector3 pos = transform.position;
 					pos.y += 1.2f;

@@ -12,6 +12,7 @@ public class CBullet : MonoBehaviour
 	float			criticalDamage;
 	float			slowTime;
 	float			direction;
+	bool			bHit;
 
 	CDamageData		damageData = new CDamageData();
 
@@ -73,9 +74,13 @@ public class CBullet : MonoBehaviour
 
 	public void OnTriggerEnter2D(Collider2D coll)
 	{
+		if (bHit)
+			return;
+		bHit = true;
+
 		if (criticalRate > 0 && Random.value < criticalRate)
 		{
-			// Crit multiplies the stored damage, so it also carries into later uses of this field.
+			// Crit multiplies the stored damage.
 			damage *= (decimal)criticalDamage;
 			CEffectManager.instance.CreateEffect(enumEffect.criticalhit, coll.gameObject.transform.position, Vector3.one);
 		}

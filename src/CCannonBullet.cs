@@ -13,6 +13,7 @@ public class CCannonBullet : MonoBehaviour
 	float			direction;
 	float			upForce;
 	float			forwardForce;
+	bool			bBoom;
 
 	CDamageData		damageData = new CDamageData();
 
@@ -29,6 +30,10 @@ public class CCannonBullet : MonoBehaviour
 
 	void Boom()
 	{
+		if (bBoom)
+			return;
+		bBoom = true;
+
 		GameObject[] objs;
 		if (direction > 0)
 			 objs = GameObject.FindGameObjectsWithTag("Monster");
@@ -111,6 +116,9 @@ public class CCannonBullet : MonoBehaviour
 
 	public void OnTriggerEnter2D(Collider2D coll)
 	{
+		if (bBoom)
+			return;
+
 		if (criticalRate > 0 && Random.value < criticalRate)
 		{
 			damage *= (decimal)criticalDamage;

@@ -70,8 +70,8 @@ public class CDungeonLobbyUI : MonoBehaviour {
 			weekRankObj[i].SetActive(false);
 		}
 
+		GooglePlayManager.ActionScoreRequestReceived += ActionScoreRequestReceived;
 		if( GooglePlayConnection.state == GPConnectionState.STATE_CONNECTED ) { 
-			GooglePlayManager.ActionScoreRequestReceived += ActionScoreRequestReceived;
 			SA_Singleton<GooglePlayManager>.instance.LoadTopScores ("YOUR_LEADERBOARD_ID", lbTimeSpan,   GPCollectionType.GLOBAL, 25);
 		}
 		shopPop = (GameObject)GameObject.Instantiate( shopPopPrefab );

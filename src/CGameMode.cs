@@ -905,6 +905,9 @@ public class CGameMode : CModeObject
 		// Drags that start over any UI widget other than the manager's own object are ignored.
 		if (UICamera.hoveredObject != null && UICamera.hoveredObject != uiManager.gameObject)
 		{
+			// A release over a widget still ends the drag.
+			if (Input.GetMouseButtonUp(0))
+				isDrag = false;
 			return;
 		}
 	

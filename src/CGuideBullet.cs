@@ -8,6 +8,7 @@ public class CGuideBullet : MonoBehaviour
 	float			criticalDamage;
 	float			direction;
 	float			curAngle;
+	bool			bHit;
 
 	GameObject		targetObj;
 
@@ -108,6 +109,10 @@ public class CGuideBullet : MonoBehaviour
 
 	public void OnTriggerEnter2D(Collider2D coll)
 	{
+		if (bHit)
+			return;
+		bHit = true;
+
 		if (criticalRate > 0 && Random.value < criticalRate)
 		{
 			damage *= (decimal)criticalDamage;

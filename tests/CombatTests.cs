@@ -378,5 +378,16 @@ public class CombatTests
 		Engine.Run(0.3f);
 		Assert.True(l == null && h == null);
 		Assert.Equal(0.5f, m.speed);
+		GameObject d = Put("d", -5), f = Put("f", -5), u = Put("u", -5);
+		d.AddComponent<CCannonBullet>().Init(-5, 1, 10, -1);
+		f.AddComponent<Rigidbody2D>();
+		f.AddComponent<CBullet>().Init(1, 10, -1);
+		u.AddComponent<CGuideBullet>().Init(k.gameObject, 1, 10, -1);
+		foreach (GameObject o in new[] { d, f, u })
+		{
+			Touch(o.transform, k);
+			Touch(o.transform, j);
+		}
+		Assert.Equal((60m, 100m), (k.hp, j.hp));
 	}
 }

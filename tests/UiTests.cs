@@ -268,9 +268,12 @@ public class UiTests
 		GooglePlayConnection.state = GPConnectionState.STATE_CONNECTED;
 		Engine.Step(0.1f);
 		Assert.True(ui.rankingBtn.isEnabled && ui.achieveBtn.isEnabled);
+		GooglePlayManager gp = SA_Singleton<GooglePlayManager>.instance;
+		gp.SubmitScore(CLBnAM.leaderboardId, "p2", "Kim", 1200);
+		ui.OnWeeklyRankTabBtn();
+		Assert.NotNull(GameObject.Find("UI Root/Camera/DungeonLobbyUI(Clone)/gridWeek/rankingItem_1"));
 		ui.OnRankBtn();
 		ui.OnAchieveBtn();
-		GooglePlayManager gp = SA_Singleton<GooglePlayManager>.instance;
 		Assert.Equal((1, 1), (gp.leaderBoardsShown, gp.achievementsShown));
 		ui.OnShopPopBtn();
 		string pop = "UI Root/Camera/DungeonLobbyUI(Clone)/ShopPop(Clone)";
