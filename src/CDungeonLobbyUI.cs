@@ -85,7 +85,7 @@ public class CDungeonLobbyUI : MonoBehaviour {
 	/// Fills only the grid for the time span currently selected; the other grid keeps what it last
 	/// showed.
 	/// </summary>
-	void UpdateScoresDisaplay() {
+	void UpdateScoresDisplay() {
 
 		for ( int i=0; i<25; ++i){
 
@@ -145,7 +145,7 @@ public class CDungeonLobbyUI : MonoBehaviour {
 			Debug.Log("No Leaderboard found");
 			return;
 		}
-		UpdateScoresDisaplay();
+		UpdateScoresDisplay();
 	}
 
 	/// <summary>

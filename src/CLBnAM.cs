@@ -15,7 +15,7 @@ public static class CLBnAM
 		SA_Singleton<GooglePlayManager>.instance.IncrementAchievement(achievement.ToString(), count);
 	}
 
-	public static void SummitScore(int score)
+	public static void SubmitScore(int score)
 	{
 		SA_Singleton<GooglePlayManager>.instance.SubmitScore(leaderboardId, score);
 	}

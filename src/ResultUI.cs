@@ -60,7 +60,7 @@ public class ResultUI : MonoBehaviour
 			clearWave.text = CCommon.dungeonScore.ToString();
 			maxWave.text = CCommon.maxDungeonScore.ToString();
 
-			CLBnAM.SummitScore(CCommon.dungeonScore);
+			CLBnAM.SubmitScore(CCommon.dungeonScore);
 		}
 		else
 		{

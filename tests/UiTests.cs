@@ -30,12 +30,12 @@ public class UiTests
 		Assert.Equal("1,500", q.rewardValueTxt.text);
 		Assert.True(q.gemSpr.activeSelf && g.goldSpr.activeSelf);
 		Assert.False(q.goldSpr.activeSelf || g.gemSpr.activeSelf);
-		q.UpdateGauege(3, 5);
+		q.UpdateGauge(3, 5);
 		Assert.Equal(0.6f, bar.value, 0.001f);
 		Assert.Equal("3/5", q.progressTxt.text);
 		Assert.True(q.progressBar.activeSelf);
 		Assert.False(q.getRewardBtn.isEnabled || q.getReward.activeSelf);
-		q.UpdateGauege(5, 5);
+		q.UpdateGauge(5, 5);
 		Assert.True(q.getReward.activeSelf && q.getRewardBtn.isEnabled);
 		Assert.False(q.progressBar.activeSelf);
 		q.OnGetRewardBtn();
@@ -46,7 +46,7 @@ public class UiTests
 		Assert.Equal(-1, PlayerPrefs.GetInt("dailyQuest2"));
 		Assert.Equal(-1, CCommon.dailyQuestCur[0]);
 		q.ChangeGetRewardBtnState(GetRewardBtnState.Done);
-		q.UpdateGauege(9, 5);
+		q.UpdateGauge(9, 5);
 		Assert.True(q.DoneTxt.activeSelf);
 		Assert.False(q.getReward.activeSelf);
 	}
@@ -57,7 +57,7 @@ public class UiTests
 		GameScene.Build();
 		GooglePlayConnection.state = GPConnectionState.STATE_CONNECTED;
 		SA_Singleton<GooglePlayManager>.instance.SubmitScore(CLBnAM.leaderboardId, "p2", "Kim", 1200);
-		CLBnAM.SummitScore(800);
+		CLBnAM.SubmitScore(800);
 		Engine.Step(0.1f);
 		GameScene.modeControl.Set("DungeonLobbyMode");
 		Engine.Step(0.1f);
