@@ -796,11 +796,11 @@ public class CGameMode : CModeObject
 
        	if ((int)CCommon.difficulty >= 2 && Random.value < 0.2f)
 		{
-			string [] boss = {
+			string [] witches = {
 				"Prefabs/EnemyGroup/VampireClan/B_Witch_Blue",
 				"Prefabs/EnemyGroup/VampireClan/B_Witch_Dark" };
 			
-			Instantiate(Resources.Load(boss[Random.Range (0, boss.Length)]), monsterStart, Quaternion.identity);		
+			Instantiate(Resources.Load(witches[Random.Range (0, witches.Length)]), monsterStart, Quaternion.identity);		
 		}
 		
 		GameObject monster = null;
@@ -975,21 +975,21 @@ public class CGameMode : CModeObject
 
 	private void DestroyAllBullet()
 	{
-		GameObject[] monsterBullets = GameObject.FindGameObjectsWithTag("MonsterBullet");
+		GameObject[] bullets = GameObject.FindGameObjectsWithTag("MonsterBullet");
 		
-		foreach (GameObject bullet in monsterBullets)
+		foreach (GameObject bullet in bullets)
 		{
 			Destroy(bullet);
 		}
 		
-		monsterBullets = GameObject.FindGameObjectsWithTag("PlayerBullet");
-		foreach (GameObject bullet in monsterBullets)
+		bullets = GameObject.FindGameObjectsWithTag("PlayerBullet");
+		foreach (GameObject bullet in bullets)
 		{
 			Destroy(bullet);
 		}
 
-		monsterBullets = GameObject.FindGameObjectsWithTag("NeutralBullet");
-		foreach (GameObject bullet in monsterBullets)
+		bullets = GameObject.FindGameObjectsWithTag("NeutralBullet");
+		foreach (GameObject bullet in bullets)
 		{
 			Destroy(bullet);
 		}
@@ -998,11 +998,11 @@ public class CGameMode : CModeObject
 
 	private void DestroyAllRuins()
 	{
-		GameObject[] monsterBullets = GameObject.FindGameObjectsWithTag("Ruins");
+		GameObject[] ruins = GameObject.FindGameObjectsWithTag("Ruins");
 		
-		foreach (GameObject bullet in monsterBullets)
+		foreach (GameObject ruin in ruins)
 		{
-			Destroy(bullet);
+			Destroy(ruin);
 		}
 	}
 

@@ -23,14 +23,14 @@ public class CMonster : CUnit
 		base.Start();
 
 		// Easy keeps base stats; normal doubles and hard quadruples damage, defense and health.
-		decimal normalWeight = 1.0m;
+		decimal difficultyWeight = 1.0m;
 		if (CCommon.difficulty == enumDifficulty.normal)
-			normalWeight = 2.0m;
+			difficultyWeight = 2.0m;
 		if (CCommon.difficulty == enumDifficulty.hard)
-			normalWeight = 4.0m;
-		damage *= normalWeight;
-		defense *= normalWeight;
-		hp *= normalWeight;
+			difficultyWeight = 4.0m;
+		damage *= difficultyWeight;
+		defense *= difficultyWeight;
+		hp *= difficultyWeight;
 
 		// maxHp is taken after scaling, so gauges read against the scaled health.
 		maxHp = hp;

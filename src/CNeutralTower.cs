@@ -71,13 +71,13 @@ public class CNeutralTower : CTower
 	protected override void SetDamage(CDamageData damageData)
 	{
 		decimal	resistanceWeight = damageData.level * 10;
-		decimal tmp = 1 - 6 * CCommon.curStageData.monsterLevel / resistanceWeight;
-		if (tmp < 0.1m)
-			tmp = 0.1m;
-		if (tmp > 1)
-			tmp = 1;
+		decimal damageRate = 1 - 6 * CCommon.curStageData.monsterLevel / resistanceWeight;
+		if (damageRate < 0.1m)
+			damageRate = 0.1m;
+		if (damageRate > 1)
+			damageRate = 1;
 
-		decimal takenDamage = damageData.damage * tmp;
+		decimal takenDamage = damageData.damage * damageRate;
 		if (takenDamage <= 0)
 			takenDamage = 1;
 

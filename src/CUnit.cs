@@ -129,13 +129,13 @@ public class CUnit : MonoBehaviour
 	public virtual void SetDamage(CDamageData damageData)
 	{
 		// Defense counts against the attacker's level, e.g. defense 5 against level 1 takes half.
-		decimal tmp = 1 - defense / (damageData.level * 10);
-		if (tmp < 0.1m)
-			tmp = 0.1m;
-		if (tmp > 1)
-			tmp = 1;
+		decimal damageRate = 1 - defense / (damageData.level * 10);
+		if (damageRate < 0.1m)
+			damageRate = 0.1m;
+		if (damageRate > 1)
+			damageRate = 1;
 
-		decimal takenDamage = damageData.damage * tmp;
+		decimal takenDamage = damageData.damage * damageRate;
 		if (takenDamage < 1)
 			takenDamage = 1;
 
