@@ -26,7 +26,6 @@ public class CBossBeastMaster : CMonster
 	{
 		base.SetDamage(dd);
 
-		// If hp and maxHp are integer types, this division truncates before the cast.
 		gauge.UpdateGauge((float)(hp/maxHp));
 	}
 	

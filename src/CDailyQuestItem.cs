@@ -100,7 +100,7 @@ public class CDailyQuestItem : MonoBehaviour {
 	/// A zero _max gives a slider value of NaN or infinity; 3 of 5 gives 0.6 and the text "3/5".
 	/// </summary>
 	public void UpdateGauge ( int _cur, int _max ) { 
-		progressBar.GetComponent<UISlider>().value = (float)_cur/(float)_max;
+		progressBar.GetComponent<UISlider>().value = (float)_cur/_max;
 
 		progressTxt.text = _cur+"/"+_max;
 

@@ -38,8 +38,6 @@ public class CGameMiniMap : MonoBehaviour {
 	public void Init () { 
 		// 화면에 표시되고 있는 영역 확보
 		Vector3 leftVec = Camera.main.ScreenToWorldPoint( new Vector3( 0, 0 ) );
-		Vector3 rightVec = Camera.main.ScreenToWorldPoint( new Vector3( Screen.width, 0 ) );
-		Vector3 nowVec = Camera.main.ScreenToWorldPoint( new Vector3( Screen.width/2, 0 ) );
 		
 		// 스테이지 영역 확보( 카메라가 움직일 수 있는 영역 )
 		add = Mathf.Abs(leftVec.x+6f);
@@ -72,7 +70,7 @@ public class CGameMiniMap : MonoBehaviour {
 		screenObject.width = (int)(width / totalWidth * 500f);
 
 		// 표시 위치 조절
-		screenObject.transform.localPosition = new Vector3(-250+(float)(((float)(center-left)/(float)totalWidth)*500),0,0);
+		screenObject.transform.localPosition = new Vector3(-250+(center-left)/totalWidth*500,0,0);
 		
 		// 캐릭터 위치 조절(Player);
 		for ( int i=0 ; i < objList.Count ; i++ ){
@@ -91,7 +89,7 @@ public class CGameMiniMap : MonoBehaviour {
 			if ( gos[i].name.Equals( "GemStone(Clone)" ) ) {
 				createObj = (GameObject)Instantiate( basePrefab );
 				createObj.transform.parent = gameObject.transform;
-				createObj.transform.localPosition = new Vector3(-250+(float)(((float)(gos[i].transform.position.x-left)/(float)totalWidth)*500),0,0);
+				createObj.transform.localPosition = new Vector3(-250+(gos[i].transform.position.x-left)/totalWidth*500,0,0);
 				createObj.transform.localScale = new Vector3(1,1,1);
 			}else if ( gos[i].name.Equals( "PlayerTowerArcher(Clone)" ) || 
 			           gos[i].name.Equals( "PlayerTowerCannon(Clone)" ) ||
@@ -99,14 +97,14 @@ public class CGameMiniMap : MonoBehaviour {
 			           gos[i].name.Equals( "NeutralTowerCannon(Clone)" ) ) {
 				createObj = (GameObject)Instantiate( towerPrefab );
 				createObj.transform.parent = gameObject.transform;
-				createObj.transform.localPosition = new Vector3(-250+(float)(((float)(gos[i].transform.position.x-left)/(float)totalWidth)*500),0,0);
+				createObj.transform.localPosition = new Vector3(-250+(gos[i].transform.position.x-left)/totalWidth*500,0,0);
 				createObj.transform.localScale = new Vector3(1,1,1);
 			}else{
 				createObj = (GameObject)Instantiate( unitPrefab );
 				createObj.transform.parent = gameObject.transform;
 				// Only units keep a vertical offset, at five times world y; bases and towers stay
 				// on the line.
-				createObj.transform.localPosition = new Vector3(-250+(float)(((float)(gos[i].transform.position.x-left)/(float)totalWidth)*500),gos[i].transform.position.y*5f,0);
+				createObj.transform.localPosition = new Vector3(-250+(gos[i].transform.position.x-left)/totalWidth*500,gos[i].transform.position.y*5f,0);
 				createObj.transform.localScale = new Vector3(1,1,1);
 			}
 			objList.Add( createObj );
@@ -118,7 +116,7 @@ public class CGameMiniMap : MonoBehaviour {
 			if ( gos[i].name.Equals( "SummonGate(Clone)" ) ) {
 				createObj = (GameObject)Instantiate( summonGatePrefab );
 				createObj.transform.parent = gameObject.transform;
-				createObj.transform.localPosition = new Vector3(-250+(float)(((float)(gos[i].transform.position.x-left)/(float)totalWidth)*500),0,0);
+				createObj.transform.localPosition = new Vector3(-250+(gos[i].transform.position.x-left)/totalWidth*500,0,0);
 				createObj.transform.localScale = new Vector3(1,1,1);
 			}else if ( gos[i].name.Equals( "MonsterTowerArcher(Clone)" ) || 
 			          gos[i].name.Equals( "MonsterTowerCannon(Clone)" ) ||
@@ -126,7 +124,7 @@ public class CGameMiniMap : MonoBehaviour {
 			          gos[i].name.Equals( "NeutralTowerCannon(Clone)" ) ) {
 				createObj = (GameObject)Instantiate( enemyTowerPrefab );
 				createObj.transform.parent = gameObject.transform;
-				createObj.transform.localPosition = new Vector3(-250+(float)(((float)(gos[i].transform.position.x-left)/(float)totalWidth)*500),0,0);
+				createObj.transform.localPosition = new Vector3(-250+(gos[i].transform.position.x-left)/totalWidth*500,0,0);
 				createObj.transform.localScale = new Vector3(1,1,1);
 			}else{
 				// Monsters in this branch must have a CUnit; a multiplier above 1 marks a boss.
@@ -136,7 +134,7 @@ public class CGameMiniMap : MonoBehaviour {
 					createObj = (GameObject)Instantiate( enemyUnitPrefab );
 				}
 				createObj.transform.parent = gameObject.transform;
-				createObj.transform.localPosition = new Vector3(-250+(float)(((float)(gos[i].transform.position.x-left)/(float)totalWidth)*500),gos[i].transform.position.y*5f,0);
+				createObj.transform.localPosition = new Vector3(-250+(gos[i].transform.position.x-left)/totalWidth*500,gos[i].transform.position.y*5f,0);
 				createObj.transform.localScale = new Vector3(1,1,1);
 			}
 			objList.Add( createObj );
@@ -147,7 +145,7 @@ public class CGameMiniMap : MonoBehaviour {
 		for ( int i=0 ; i < gos.Length ; i++ ){ 
 			createObj = (GameObject)Instantiate( towerNeutral );
 			createObj.transform.parent = gameObject.transform;
-			createObj.transform.localPosition = new Vector3(-250+(float)(((float)(gos[i].transform.position.x-left)/(float)totalWidth)*500),0,0);
+			createObj.transform.localPosition = new Vector3(-250+(gos[i].transform.position.x-left)/totalWidth*500,0,0);
 			createObj.transform.localScale = new Vector3(1,1,1);
 			objList.Add( createObj );
 		}

@@ -784,7 +784,7 @@ public class CGameMode : CModeObject
         float FloatZ = (Random.Range(0.8f, 1.2f));
         Vector3 monsterStart = new Vector3(enemySpawnPos.x, FloatZ, FloatZ -3);
 
-       	if ((int)CCommon.difficulty >= 1 && Random.value < 0.2f)
+       	if (CCommon.difficulty >= enumDifficulty.normal && Random.value < 0.2f)
 		{
 			string [] vampires = {
 				"Prefabs/EnemyGroup/VampireClan/Vampire",
@@ -794,7 +794,7 @@ public class CGameMode : CModeObject
 			Instantiate(Resources.Load(vampires[Random.Range (0, vampires.Length)]), monsterStart, Quaternion.identity);		
 		}
 
-       	if ((int)CCommon.difficulty >= 2 && Random.value < 0.2f)
+       	if (CCommon.difficulty >= enumDifficulty.hard && Random.value < 0.2f)
 		{
 			string [] witches = {
 				"Prefabs/EnemyGroup/VampireClan/B_Witch_Blue",
